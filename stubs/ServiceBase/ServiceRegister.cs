@@ -1,5 +1,6 @@
 // Stand-in for the ServiceRegister library, which can't be had here: a module marker, the singleton
 // attribute, and the registration that a host calls with a module.
+using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 
@@ -32,7 +33,7 @@ public static class ModuleRegistration
         var eager = new List<Type>();
         foreach (var type in typeof(TModule).Assembly.GetTypes())
         {
-            var attribute = type.GetCustomAttributes(typeof(SingletonServiceAttribute), false).FirstOrDefault();
+            var attribute = type.GetCustomAttribute<SingletonServiceAttribute>();
             if (attribute is null)
             {
                 continue;
@@ -44,7 +45,7 @@ public static class ModuleRegistration
                 services.AddSingleton(contract, provider => provider.GetRequiredService(type));
             }
 
-            if (!((SingletonServiceAttribute)attribute).LazySingleton)
+            if (!attribute.LazySingleton)
             {
                 eager.Add(type);
             }
