@@ -21,7 +21,7 @@ public class CallEngagementController : ApiController
     private readonly IRequestData _requestData;
 
     public CallEngagementController(
-        IDiscoverableService<CYVITIX.CallEngagement.Contract.Services.ICallEngagementService> serviceDiscovery,
+        IDiscoverableService<ICallEngagementService> serviceDiscovery,
         ILogger<CallEngagementController> logger,
         IRequestData requestData) : base(logger)
     {
