@@ -1,6 +1,5 @@
 using Microsoft.Extensions.Configuration;
 using ServiceRegister;
-using CYVITIX.CallEngagement.Contract.Services;
 using CYVITIX.Service.Base.Models.Discovery;
 using CYVITIX.Service.Base.Services.Discovery;
 
